@@ -1,0 +1,10 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace $rootnamespace$
+{
+    public class $FileName$
+    {
+$GetSet$
+    }
+}
