@@ -60,33 +60,38 @@ CREATE TABLE INFORMATION_SCHEMA.CONSTRAINT_COLUMN_USAGE AS
                 cmd.ExecuteNonQuery();
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();
-            new Thread(() => { while (true) Serve(_listener.AcceptTcpClient()); }) { IsBackground = true }.Start();
-        }
-
-        private void Serve(TcpClient client)
-        {
             new Thread(() =>
             {
-                using (client)
-                using (NetworkStream stream = client.GetStream())
+                while (true)
                 {
-                    byte type;
-                    byte[] message;
-                    while ((message = ReadMessage(stream, out type)) != null)
-                    {
-                        if (type == 0x12)
-                            Send(stream, PreLoginAnswer());
-                        else if (type == 0x10)
-                            Send(stream, LoginAnswer());
-                        else if (type == 0x01)
-                        {
-                            // ALL_HEADERS starts with its own total length; the SQL text follows.
-                            int headers = BitConverter.ToInt32(message, 0);
-                            Send(stream, Run(Encoding.Unicode.GetString(message, headers, message.Length - headers)));
-                        }
-                    }
+                    TcpClient client = _listener.AcceptTcpClient();
+                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
                 }
             }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>Answers one client's messages until it goes.</summary>
+        private void Serve(TcpClient client)
+        {
+            using (client)
+            using (NetworkStream stream = client.GetStream())
+            {
+                byte type;
+                byte[] message;
+                while ((message = ReadMessage(stream, out type)) != null)
+                {
+                    if (type == 0x12)
+                        Send(stream, PreLoginAnswer());
+                    else if (type == 0x10)
+                        Send(stream, LoginAnswer());
+                    else if (type == 0x01)
+                    {
+                        // ALL_HEADERS starts with its own total length; the SQL text follows.
+                        int headers = BitConverter.ToInt32(message, 0);
+                        Send(stream, Run(Encoding.Unicode.GetString(message, headers, message.Length - headers)));
+                    }
+                }
+            }
         }
 
         /// <summary>Reads packets up to the one marked last (status bit 0x01); null once the client has gone.</summary>
