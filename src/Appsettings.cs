@@ -28,7 +28,8 @@ namespace DtoWizard
                 string[] lines = File.ReadAllLines(solutionFile);
                 string content = String.Join(Environment.NewLine, lines);
 
-                string projectLine = lines.FirstOrDefault(line => line.ToLower().Contains(projectFileName));
+                // The file name must follow a folder separator, so that webapi.csproj is not taken.
+                string projectLine = lines.FirstOrDefault(line => line.ToLower().Replace('/', '\\').Contains('\\' + projectFileName));
                 if (projectLine == null)
                 {
                     foreach (var line in lines)
@@ -45,9 +46,8 @@ namespace DtoWizard
                 int valDebut = projectLine.IndexOf("..") + 1; // premier caractère après le chemin relatif
                 int valFin = projectLine.LastIndexOf("csproj"); // dernier caractère avant le chemin relatif
                 string cheminRelatif = projectLine.Substring(valDebut, valFin - valDebut); // extrait le chemin relatif
-                // The directory name of the solution directory is its parent, so the relative path
-                // is resolved from there.
-                string cheminDossierSolution = Path.GetDirectoryName(solutionFilePath);
+                // The relative path is resolved from the folder that holds the .sln file.
+                string cheminDossierSolution = Path.GetDirectoryName(solutionFile);
                 string projectFilePath = Path.Combine(cheminDossierSolution, '.' + cheminRelatif + "csproj");
                 string cheminDossierProjet = Path.GetDirectoryName(projectFilePath);
                 string jsonFile = Path.Combine(cheminDossierProjet, jsonFilePath);

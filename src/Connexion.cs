@@ -56,10 +56,10 @@ namespace DtoWizard
                 CloseConnection();
                 return oDataSetModel;
             }
-            catch (Exception E)
+            catch (Exception)
             {
                 CloseConnection();
-                return null;
+                throw;
             }
 
         }//Fonction de chargement d'un dataset à partir d'une chaine SQL

@@ -18,11 +18,14 @@ namespace DtoWizard
             InitializeComponent();
             ChargerListeDeroulante();
             // The combo box's data binding selects the first table, so the file and class names
-            // are filled before any user choice; with no tables SelectedItem is null and this cast
-            // then fails.
+            // are filled before any user choice; with no tables SelectedItem is null and they
+            // stay empty.
             DataRowView tableName = (DataRowView)cbTables.SelectedItem;
-            txtNomFichier.Text = FormatNomFichier(tableName["name"].ToString());
-            this.ClassName = FormatNomFichier(tableName["name"].ToString()).Replace("Dto", "");
+            if (tableName != null)
+            {
+                txtNomFichier.Text = FormatNomFichier(tableName["name"].ToString());
+                this.ClassName = FormatNomFichier(tableName["name"].ToString()).Replace("Dto", "");
+            }
         }
 
         private void ChargerListeDeroulante()
@@ -58,12 +61,16 @@ namespace DtoWizard
             var sOffset = isOffset ? "Offset" : "";
             var sType = isDateTime ? "DateTime" + sOffset : drv["DATA_TYPE"].ToString();
             // The replacements run in order on substrings, so "ntext" must be mapped before "text"
-            // or it would become "nstring". Types not listed, such as int, pass through unchanged.
+            // (likewise "nvarchar" before "varchar", "nchar" before "char") or it would become
+            // "nstring". Types not listed, such as int, pass through unchanged.
             sType = sType.Replace("datetimeoffset", "DateTimeOffset")
                     .Replace("real", "float")
                     .Replace("varbinary", "string")
                     .Replace("varbinary", "string")
                     .Replace("nvarchar", "string")
+                    .Replace("varchar", "string")
+                    .Replace("nchar", "string")
+                    .Replace("char", "string")
                     .Replace("datetime", "DateTime")
                     .Replace("ntext", "string")
                     .Replace("text", "string")
@@ -77,8 +84,7 @@ namespace DtoWizard
 
         /// <summary>
         /// Appends each list's properties in turn, then marks the item to be added. An exception
-        /// leaves AddItem false and the dialog open, and the partial text already appended stays in
-        /// place.
+        /// is shown, clears the partial text and leaves AddItem false and the dialog open.
         /// </summary>
         private void button1_Click(object sender, EventArgs e)
         {
@@ -93,7 +99,8 @@ namespace DtoWizard
             }
             catch (Exception ex)
             {
-                string erreur = ex.Message;
+                GetSet = GetSetList = GetSetSelectList = "";
+                MessageBox.Show(ex.Message);
             }
         }
 

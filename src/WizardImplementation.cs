@@ -33,9 +33,8 @@ namespace DtoWizard
 
 
             string[] tabNamespace = replacementsDictionary["$rootnamespace$"].Split('.');
-            // Takes the first three namespace segments. A root namespace with fewer than three
-            // segments makes Join throw before the dialog opens.
-            string parentNamespace = string.Join(".", tabNamespace, 0, 3);
+            // Takes the first three namespace segments, or all of them when there are fewer.
+            string parentNamespace = string.Join(".", tabNamespace, 0, Math.Min(3, tabNamespace.Length));
 
             try
             {

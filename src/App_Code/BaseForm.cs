@@ -103,13 +103,17 @@ namespace DtoWizard.App_Code
                     output += "Erreur de chargement : " + ex_sub.Message;
                 }
             }
+            catch (Exception ex)
+            {
+                output += "Erreur de chargement : " + ex.Message;
+            }
 
 
 
             //Chargement de la table
             string t = "Jalvoto.Core6.Reac.Generator.Models.Model";
             Type type = assembly.GetType(t);
-            PropertyInfo[] propertyInfo = type.GetProperties();
+            PropertyInfo[] propertyInfo = type?.GetProperties() ?? new PropertyInfo[0];
 
             //Construction des colonnes
             string text = "";

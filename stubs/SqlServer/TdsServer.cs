@@ -1,6 +1,7 @@
 // Stand-in for SQL Server, which can't be had here: a small TDS 7.4 server on 127.0.0.1 that runs each
 // SQL batch on an in-memory SQLite database made from a schema script. The catalog that the wizard reads
-// (sysobjects, INFORMATION_SCHEMA) is built from that database's real tables. No TLS, no login check.
+// (sysobjects, INFORMATION_SCHEMA) is built from that database's real tables; master.dbo.sysdatabases lists
+// master and that database, named after the script file. No TLS, no login check.
 // Start: mono SqlServerStub.exe PORT SCHEMA.sql
 using Mono.Data.Sqlite;
 using System;
@@ -18,6 +19,8 @@ namespace SqlServerStub
     {
         private const string Catalog = @"
 ATTACH DATABASE ':memory:' AS INFORMATION_SCHEMA;
+ATTACH DATABASE ':memory:' AS master;
+CREATE TABLE master.sysdatabases (name TEXT);
 CREATE TEMP VIEW catalog_tables AS SELECT name FROM main.sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite_%';
 CREATE TEMP VIEW sysobjects AS SELECT name, 'U' AS xtype FROM catalog_tables;
 CREATE TEMP VIEW catalog_keys AS SELECT t.name AS TABLE_NAME, c.name AS COLUMN_NAME FROM catalog_tables t, pragma_table_info(t.name) c WHERE c.pk > 0;
@@ -58,6 +61,11 @@ CREATE TABLE INFORMATION_SCHEMA.CONSTRAINT_COLUMN_USAGE AS
             _db.Open();
             using (SqliteCommand cmd = new SqliteCommand(File.ReadAllText(schemaFile) + ";" + Catalog, _db))
                 cmd.ExecuteNonQuery();
+            using (SqliteCommand cmd = new SqliteCommand("INSERT INTO master.sysdatabases VALUES ('master'), (@name)", _db))
+            {
+                cmd.Parameters.AddWithValue("@name", Path.GetFileNameWithoutExtension(schemaFile));
+                cmd.ExecuteNonQuery();
+            }
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();
             new Thread(() =>
@@ -167,7 +175,8 @@ CREATE TABLE INFORMATION_SCHEMA.CONSTRAINT_COLUMN_USAGE AS
         }
 
         /// <summary>
-        /// Runs one batch. Integer-only columns go out as INTN 4 (read back as Int32), every other column
+        /// Runs one batch, SQL Server's three-part names (master.dbo.x) read as SQLite's two-part ones (master.x).
+        /// Integer-only columns go out as INTN 4 (read back as Int32), every other column
         /// as NVARCHAR; an error SQLite raises goes back as ERROR, so the client throws SqlException.
         /// </summary>
         private byte[] Run(string sql)
@@ -177,7 +186,7 @@ CREATE TABLE INFORMATION_SCHEMA.CONSTRAINT_COLUMN_USAGE AS
             try
             {
                 lock (_db)
-                    using (SqliteCommand cmd = new SqliteCommand(sql, _db))
+                    using (SqliteCommand cmd = new SqliteCommand(sql.Replace(".dbo.", "."), _db))
                     using (SqliteDataReader reader = cmd.ExecuteReader())
                     {
                         names = new string[reader.FieldCount];

@@ -14,5 +14,8 @@ CREATE TABLE Commandes (
     ClientId int NOT NULL REFERENCES Clients (Id),
     DateCommande datetimeoffset NOT NULL,
     Montant real NULL,
-    Signature varbinary(64) NULL
+    Signature varbinary(64) NULL,
+    Reference varchar(20) NULL,
+    Devise char(3) NULL,
+    Etat nchar(1) NULL
 );

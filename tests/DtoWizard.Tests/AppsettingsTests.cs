@@ -8,7 +8,8 @@ namespace DtoWizard.Tests
         [Fact]
         public void GetConnextionString_DemoSolution_GivesDecryptedString()
         {
-            string solution = Path.Combine(StandIn.Demo, "solution") + Path.DirectorySeparatorChar;
+            string solution = Path.Combine(StandIn.Demo, "solution");
+            Assert.Equal("Data Source=127.0.0.1,14330;Initial Catalog=Demo;User ID=sa;Password=demo;", Appsettings.GetConnextionString(solution + Path.DirectorySeparatorChar));
             Assert.Equal("Data Source=127.0.0.1,14330;Initial Catalog=Demo;User ID=sa;Password=demo;", Appsettings.GetConnextionString(solution));
         }
 

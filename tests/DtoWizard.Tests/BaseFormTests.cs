@@ -1,6 +1,7 @@
 using DtoWizard.App_Code;
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using System.Linq;
 using Xunit;
 
@@ -44,9 +45,15 @@ namespace DtoWizard.Tests
         }
 
         [Fact]
-        public void GetDataSet_RejectedSql_GivesNull()
+        public void GetBases_WithoutTheModelDll_GivesDatabasesSortedByName()
         {
-            Assert.Null(new Connexion(standIn.ConnectionString).getDataSet("select name from TableInconnue"));
+            Assert.Equal(new[] { "demo", "master" }, form.GetBases().Rows.Cast<DataRow>().Select(r => (string)r["name"]));
+        }
+
+        [Fact]
+        public void GetDataSet_RejectedSql_ThrowsTheServerError()
+        {
+            Assert.Contains("TableInconnue", Assert.Throws<SqlException>(() => new Connexion(standIn.ConnectionString).getDataSet("select name from TableInconnue")).Message);
         }
     }
 }

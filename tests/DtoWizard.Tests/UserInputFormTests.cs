@@ -74,6 +74,21 @@ namespace DtoWizard.Tests
         }
 
         [Fact]
+        public void Add_GivesStringForCharacterTypes()
+        {
+            Find<ComboBox>(form, "cbTables").SelectedIndex = 1; // Commandes
+            CheckedListBox clChamp = Find<CheckedListBox>(form, "clChamp");
+            for (int x = 5; x < 8; x++)
+                clChamp.SetItemChecked(x, true); // Reference varchar(20), Devise char(3), Etat nchar(1)
+
+            Find<Button>(form, "button1").PerformClick();
+
+            Assert.EndsWith("public string? Reference{ get; set; }" + NL + "[StringLength(3)]" + NL + "[Display(Name=\"CommandeDto.Devise\")]" + NL
+                + "public string? Devise{ get; set; }" + NL + "[StringLength(1)]" + NL + "[Display(Name=\"CommandeDto.Etat\")]" + NL
+                + "public string? Etat{ get; set; }" + NL, form.GetSet);
+        }
+
+        [Fact]
         public void HeaderLabel_UnchecksThenChecksEveryColumn()
         {
             MethodInfo onClick = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);

@@ -74,6 +74,12 @@ namespace DtoWizard.Tests
             Assert.Contains("public Guid Code{ get; set; }", replacements["$GetSetSelectList$"]);
             Assert.Equal("Demo.Api.Dal.Models", replacements["$DalNameSpace$"]);
             Assert.Equal("Demo.Api.Dto", replacements["$parentnamespace$"]);
+
+            Dictionary<string, string> shortNamespace = Replacements();
+            shortNamespace["$rootnamespace$"] = "Demo.Dto";
+            Run(shortNamespace, form => UserInputFormTests.Find<Button>(form, "button1").PerformClick());
+            Assert.Equal("ClientDto", shortNamespace["$FileName$"]);
+            Assert.Equal("Demo.Dto", shortNamespace["$parentnamespace$"]);
         }
 
         [Fact]
