@@ -16,17 +16,16 @@ namespace DtoWizard
         /// it carries the cipher prefix. Every failure is only written to the console and yields an
         /// empty string.
         /// </summary>
-        public static string GetConnextionString(string solutionFilePath)
+        public static string GetConnextionString(string solutionDirectory)
         {
-            string[] solutionFiles = Directory.GetFiles(solutionFilePath, "*.sln");
+            string[] solutionFiles = Directory.GetFiles(solutionDirectory, "*.sln");
             string solutionFile = solutionFiles.FirstOrDefault();
             string projectFileName = "api.csproj";
-            string jsonFilePath = "appsettings.Development.local.json";
+            string jsonFileName = "appsettings.Development.local.json";
 
             try
             {
                 string[] lines = File.ReadAllLines(solutionFile);
-                string content = String.Join(Environment.NewLine, lines);
 
                 // The file name must follow a folder separator, so that webapi.csproj is not taken.
                 string projectLine = lines.FirstOrDefault(line => line.ToLower().Replace('/', '\\').Contains('\\' + projectFileName));
@@ -50,7 +49,7 @@ namespace DtoWizard
                 string cheminDossierSolution = Path.GetDirectoryName(solutionFile);
                 string projectFilePath = Path.Combine(cheminDossierSolution, '.' + cheminRelatif + "csproj");
                 string cheminDossierProjet = Path.GetDirectoryName(projectFilePath);
-                string jsonFile = Path.Combine(cheminDossierProjet, jsonFilePath);
+                string jsonFile = Path.Combine(cheminDossierProjet, jsonFileName);
 
                 if (File.Exists(jsonFile))
                 {
@@ -74,7 +73,7 @@ namespace DtoWizard
                 }
                 else
                 {
-                    Console.WriteLine("Le fichier {0} n'a pas été trouvé dans le répertoire du projet.", jsonFilePath);
+                    Console.WriteLine("Le fichier {0} n'a pas été trouvé dans le répertoire du projet.", jsonFileName);
                 }
             }
             catch (Exception ex)
