@@ -17,7 +17,7 @@ namespace DtoWizard
         {
             if (key.Length > PATTERN.Length)
             {
-                return key.Substring(0, 16);
+                return key.Substring(0, PATTERN.Length);
             }
             else
             {
