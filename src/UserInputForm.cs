@@ -20,11 +20,11 @@ namespace DtoWizard
             // The combo box's data binding selects the first table, so the file and class names
             // are filled before any user choice; with no tables SelectedItem is null and they
             // stay empty.
-            DataRowView tableName = (DataRowView)cbTables.SelectedItem;
-            if (tableName != null)
+            DataRowView drvTable = (DataRowView)cbTables.SelectedItem;
+            if (drvTable != null)
             {
-                txtNomFichier.Text = FormatNomFichier(tableName["name"].ToString());
-                this.ClassName = FormatNomFichier(tableName["name"].ToString()).Replace("Dto", "");
+                txtNomFichier.Text = FormatNomFichier(drvTable["name"].ToString());
+                this.ClassName = FormatNomFichier(drvTable["name"].ToString()).Replace("Dto", "");
             }
         }
 
@@ -43,7 +43,7 @@ namespace DtoWizard
         {
             // A column named "id" is treated as nullable whatever the schema says, so it gets no
             // Required attribute and takes the "?" suffix.
-            bool isNullable = ((string)drv["IS_NULLABLE"] == "YES" || (drv["COLUMN_NAME"].ToString().ToLower() == "id") ? true : false);
+            bool isNullable = (string)drv["IS_NULLABLE"] == "YES" || drv["COLUMN_NAME"].ToString().ToLower() == "id";
             bool isOffset = drv["DATA_TYPE"].ToString().ToLower().Contains("offset");
             bool isDateTime = drv["DATA_TYPE"].ToString().ToLower().Contains("datetime");
             string s = "";
@@ -65,7 +65,6 @@ namespace DtoWizard
             // "nstring". Types not listed, such as int, pass through unchanged.
             sType = sType.Replace("datetimeoffset", "DateTimeOffset")
                     .Replace("real", "float")
-                    .Replace("varbinary", "string")
                     .Replace("varbinary", "string")
                     .Replace("nvarchar", "string")
                     .Replace("varchar", "string")
@@ -155,12 +154,12 @@ namespace DtoWizard
 
         private void cbTables_SelectedIndexChanged(object sender, EventArgs e)
         {
-            DataRowView tableName = (DataRowView)cbTables.SelectedItem;
-            txtNomFichier.Text = FormatNomFichier(tableName["name"].ToString());
+            DataRowView drvTable = (DataRowView)cbTables.SelectedItem;
+            txtNomFichier.Text = FormatNomFichier(drvTable["name"].ToString());
             // Stripping every "Dto" gives the class name, so a table name that already contains
             // "Dto" loses it as well.
-            this.ClassName = FormatNomFichier(tableName["name"].ToString()).Replace("Dto", "");
-            this.TableName = tableName["name"].ToString();
+            this.ClassName = FormatNomFichier(drvTable["name"].ToString()).Replace("Dto", "");
+            this.TableName = drvTable["name"].ToString();
 
             if (!string.IsNullOrEmpty(TableName))
             {
@@ -186,7 +185,7 @@ namespace DtoWizard
             for (int x = 0; x < clChamp.Items.Count; x++)
             {
                 DataRowView drv = (DataRowView)clChamp.Items[x];
-                bool isNullable = ((string)drv["IS_NULLABLE"] == "YES" ? true : false);
+                bool isNullable = (string)drv["IS_NULLABLE"] == "YES";
                 if (!isNullable)
                     clChamp.SetItemChecked(x, true);
                 Checked = true;
@@ -200,7 +199,7 @@ namespace DtoWizard
             for (int x = 0; x < clChampList.Items.Count; x++)
             {
                 DataRowView drv = (DataRowView)clChampList.Items[x];
-                bool isNullable = ((string)drv["IS_NULLABLE"] == "YES" ? true : false);
+                bool isNullable = (string)drv["IS_NULLABLE"] == "YES";
                 if (!isNullable)
                     clChampList.SetItemChecked(x, true);
                 CheckedList = true;
@@ -214,7 +213,7 @@ namespace DtoWizard
             for (int x = 0; x < clChampSelectList.Items.Count; x++)
             {
                 DataRowView drv = (DataRowView)clChampSelectList.Items[x];
-                bool isNullable = ((string)drv["IS_NULLABLE"] == "YES" ? true : false);
+                bool isNullable = (string)drv["IS_NULLABLE"] == "YES";
                 if (!isNullable)
                     clChampSelectList.SetItemChecked(x, true);
                 CheckedSelectList = true;
