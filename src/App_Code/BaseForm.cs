@@ -126,11 +126,11 @@ namespace DtoWizard.App_Code
 
             db = new Connexion(ConnexionString + "Initial Catalog=master;");
 
-            DataSet t1 = db.loadAll("select name from master.dbo.sysdatabases where name <> 'aco_log' order by name", "", "");
+            DataSet dataSet = db.loadAll("select name from master.dbo.sysdatabases where name <> 'aco_log' order by name", "", "");
 
 
 
-            return t1.Tables[0];
+            return dataSet.Tables[0];
 
 
 
@@ -140,8 +140,8 @@ namespace DtoWizard.App_Code
         {
             db = new Connexion(ConnexionString);
             // xtype 'U' restricts the list to user tables, sorted by name for the combo box.
-            DataSet t1 = db.loadAll("select name from sysobjects where xtype = 'U' ", "", "name ASC");
-            return t1.Tables[0];
+            DataSet dataSet = db.loadAll("select name from sysobjects where xtype = 'U' ", "", "name ASC");
+            return dataSet.Tables[0];
         }
 
         public DataTable GetChamps(string sTable)
@@ -149,8 +149,8 @@ namespace DtoWizard.App_Code
             db = new Connexion(ConnexionString);
             // Uses the unqualified table name, so tables with the same name in different schemas
             // have their columns merged.
-            DataSet t1 = db.loadAll("select COLUMN_NAME, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH, IS_NULLABLE from INFORMATION_SCHEMA.COLUMNS where table_name = '" + EchapperSql(sTable) + "'", "", "");
-            return t1.Tables[0];
+            DataSet dataSet = db.loadAll("select COLUMN_NAME, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH, IS_NULLABLE from INFORMATION_SCHEMA.COLUMNS where table_name = '" + EchapperSql(sTable) + "'", "", "");
+            return dataSet.Tables[0];
 
         }
 
@@ -158,12 +158,12 @@ namespace DtoWizard.App_Code
         public DataTable GetForeignKey(string sTable)
         {
             db = new Connexion(ConnexionString);
-            string s = @"select CCU.TABLE_NAME,CCU.COLUMN_NAME  from INFORMATION_SCHEMA.CONSTRAINT_COLUMN_USAGE AS CCU 
+            string sSql = @"select CCU.TABLE_NAME,CCU.COLUMN_NAME  from INFORMATION_SCHEMA.CONSTRAINT_COLUMN_USAGE AS CCU 
 			INNER JOIN	INFORMATION_SCHEMA.REFERENTIAL_CONSTRAINTS AS  RC ON CCU.CONSTRAINT_NAME = RC.UNIQUE_CONSTRAINT_NAME
 			INNER JOIN  INFORMATION_SCHEMA.TABLE_CONSTRAINTS AS TC ON RC.CONSTRAINT_NAME = TC.CONSTRAINT_NAME
 			WHERE  CONSTRAINT_TYPE = 'FOREIGN KEY'  AND TC.table_name = '" + EchapperSql(sTable) + "'";
-            DataSet t1 = db.loadAll(s, "", "");
-            return t1.Tables[0];
+            DataSet dataSet = db.loadAll(sSql, "", "");
+            return dataSet.Tables[0];
 
         }
     }
